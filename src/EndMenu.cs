@@ -31,15 +31,15 @@ public class EndMenu : MonoBehaviour
     private bool exiting = false;
 
     /// <summary>
-    /// Shows the new-best label when the score beats the stored high score. Otherwise it shows the
-    /// stored best.
+    /// Shows the new-best label when the score reaches the stored high score, which the run has
+    /// already raised to a new best score. Otherwise it shows the stored best.
     /// </summary>
     public void Initialize(int score)
     {
         int highScore = SaveSystem.saveSystem.gameData.highScore;
         scoreTxt.text = score.ToString();
 
-        if (highScore < score)
+        if (highScore <= score)
         {
             highScore1.enabled = true;
             highScoreText.enabled = false;

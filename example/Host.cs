@@ -55,15 +55,16 @@ public class Host
     }
 
     /// <summary>
-    /// Begins a drag on the scroll view, moves its content over six frames and lets go.
+    /// Begins a drag on the scroll view, moves its content over six frames, holds still a frame and
+    /// lets go.
     /// </summary>
     void Drag(ScrollRect scroll, float dx)
     {
         var data = new PointerEventData { delta = new Vector2(dx / 6, 0) };
         foreach (IBeginDragHandler handler in scroll.GetComponents<IBeginDragHandler>()) handler.OnBeginDrag(data);
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < 7; i++)
         {
-            scroll.OnDrag(data);
+            scroll.OnDrag(i < 6 ? data : new PointerEventData());
             engine.Frame(FrameTime);
         }
         foreach (IEndDragHandler handler in scroll.GetComponents<IEndDragHandler>()) handler.OnEndDrag(data);

@@ -19,6 +19,7 @@ public static class Scenes
     {
         engine.AddScene("Menu", Menu);
         engine.AddScene("Game", Game);
+        engine.AddScene("Skins", SkinsScene);
     }
 
     static SkinList Skins(string kind)
@@ -152,5 +153,45 @@ public static class Scenes
         Button("Pause", () => { game.PauseGame(); pausePanel.SetActive(true); });
         Button("Resume", () => { game.ResumeGame(); pausePanel.SetActive(false); }, pausePanel);
         pausePanel.SetActive(false);
+    }
+
+    /// <summary>
+    /// A scroll view named KIND + "Scroll" whose elements are 100 wide, 20 apart; the centred one
+    /// grows and plays the choose sound.
+    /// </summary>
+    static SnapScroll Scroll(string kind, SkinList skins)
+    {
+        GameObject view = Obj(kind + "Scroll", ui: true);
+        AudioSource choose = Add<AudioSource>(view, "name", kind + "Choose");
+        GameObject element = Obj(kind + "Element", ui: true).Prefab();
+        ((RectTransform)element.transform).sizeDelta = new Vector2(100, 100);
+        Add<SnapScrollElement>(element, "scaleMod", 0.3f, "witdhPartToChoose", 0.5f).onBecomeChosen.AddListener(choose.Play);
+        Add<ScrollRect>(view, "content", Obj(kind + "Content", view, ui: true).transform);
+        return Add<SnapScroll>(view, "snapSpeed", 10f, "snapTreshold", 50f, "elementSeparation", 20f, "sideBorderWidth", 50f,
+            "earth", kind == "Earth", "elementPrefab", Add<Image>(element), "skinList", skins);
+    }
+
+    static void SkinsScene()
+    {
+        Common();
+        SnapScroll earthScroll = Scroll("Earth", earthSkins), meteorScroll = Scroll("Meteor", meteorSkins);
+        ChoiceControler choice = Add<ChoiceControler>(Obj("ChoiceControler"), "exitWaitTime", 1f, "meteorScroll", meteorScroll, "earthScroll", earthScroll,
+            "ioAnimator", Add<Animator>(Obj("Transition")), "earthSkinList", earthSkins, "meteorSkinList", meteorSkins);
+
+        GameObject buy = Obj("BuyAnimation");
+        Add<BuyAnimation>(buy);
+        Add<AudioSource>(buy, "name", "Move");
+        Add<AudioSource>(buy, "name", "Brake");
+        Add<Animator>(buy).events.AddRange(new[] { (0.2f, "PlayMove"), (1f, "PlayBrake"), (1.5f, "Deactivate") });
+
+        ChoiceMoneyControler money = null;
+        ChoiceVisuals visuals = Add<ChoiceVisuals>(Obj("ChoiceVisuals"), "moneyTxt", Text("Money"), "moneyCostTxt", Text("MoneyCost"), "highScoreTxt", Text("HighScore"),
+            "scoreCostTxt", Text("ScoreCost"), "unlockMeteorBtn", Button("UnlockMeteor", () => money.UnlockMeteor()), "unlockEarthBtn", Button("UnlockEarth", () => money.UnlockEarth()));
+        money = Add<ChoiceMoneyControler>(Obj("ChoiceMoneyControler"), "baseScoreCost", 10, "scoreCostMod", 10, "baseMoneyCost", 20, "moneyCostMod", 10,
+            "moneyForAd", 5, "visuals", visuals, "meteorScroll", meteorScroll, "earthScroll", earthScroll, "meteorSkins", meteorSkins, "earthSkins", earthSkins,
+            "buyAnimation", buy, "buyAnimationSprite", Add<SpriteRenderer>(buy));
+        Button("Stardust", money.GetStardust);
+        Button("Back", () => choice.Exit("Menu"));
+        buy.SetActive(false);
     }
 }

@@ -25,7 +25,7 @@ namespace UnityEngine
         bool building;
 
         public string scene;
-        public int frame;
+        internal int frame;
         internal double realtime;
         internal float deltaTime, unscaledDeltaTime, timeScale = 1, timeSinceLevelLoad, volume = 1;
         internal bool adsReady, held;
@@ -327,7 +327,7 @@ namespace UnityEngine
             return this;
         }
 
-        public T AddComponent<T>(T c) where T : Component
+        internal T AddComponent<T>(T c) where T : Component
         {
             c.gameObject = this;
             components.Add(c);

@@ -50,8 +50,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
-        public int pixelWidth = 540, pixelHeight = 960;
+        internal float orthographicSize = 5;
+        internal int pixelWidth = 540, pixelHeight = 960;
 
         /// <summary>
         /// The first camera of the scene.

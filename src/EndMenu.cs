@@ -31,15 +31,15 @@ public class EndMenu : MonoBehaviour
     private bool exiting = false;
 
     /// <summary>
-    /// Shows the new-best label when the score reaches the stored high score, which the run has
-    /// already raised to a new best score. Otherwise it shows the stored best.
+    /// Shows the new-best label when the score beats the high score the run started with; the
+    /// stored one was already raised during the run. Otherwise it shows the stored best.
     /// </summary>
-    public void Initialize(int score)
+    public void Initialize(int score, int startHighScore)
     {
         int highScore = SaveSystem.saveSystem.gameData.highScore;
         scoreTxt.text = score.ToString();
 
-        if (highScore <= score)
+        if (startHighScore < score)
         {
             highScore1.enabled = true;
             highScoreText.enabled = false;

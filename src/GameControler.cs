@@ -101,7 +101,7 @@ public class GameControler : MonoBehaviour
         SaveSystem.saveSystem.Save();
 
         endMenu.SetActive(true);
-        endMenu.GetComponent<EndMenu>().Initialize(scoreControler.GetScore());
+        endMenu.GetComponent<EndMenu>().Initialize(scoreControler.GetScore(), scoreControler.GetHighScore());
     }
 
 }

@@ -16,9 +16,20 @@ public class ScoreControler : MonoBehaviour
 
     private int highScore;
 
+    private void Start()
+    {
+        // The best the run starts with, before AddPoints raises the stored one.
+        highScore = SaveSystem.saveSystem.gameData.highScore;
+    }
+
     public int GetScore()
     {
         return score;
+    }
+
+    public int GetHighScore()
+    {
+        return highScore;
     }
 
     public void ScreenTouched()

@@ -94,9 +94,9 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void AHitEndsTheRunAndTheEndMenuShowsTheBestOrANewBest()
+    public void AHitEndsTheRunAndTheEndMenuShowsTheBestOnATieOrANewBest()
     {
-        Saved = new GameData { highScore = 5, firstPlaythrough = false };
+        Saved = new GameData { highScore = 1, firstPlaythrough = false };
         StartRun();
         Launch("meteor", 0, 4, 0, 0);
         Assert.Equal(0, Time.timeScale);
@@ -104,7 +104,7 @@ public class GameTests : Play
         Assert.NotNull(host.Find("Explosion(Clone)"));
         host.Wait(1);
         Assert.True(host.Find("EndMenu").activeInHierarchy);
-        Assert.Equal("5", Get<Text>("EndHighScore").text);
+        Assert.Equal("1", Get<Text>("EndHighScore").text);
         Assert.False(Get<Text>("NewBest").enabled);
         Assert.Equal(1, Saved.gamesSinceAd);
         Assert.DoesNotContain("ad video", Output);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -133,27 +132,18 @@ public class GameTests : Play
         Assert.Equal(1, Time.timeScale);
     }
 
-    [Fact]
-    public void InterstitialShowsOnceEnoughRunsPassedAndTheCounterWaitsForAReadyAd()
+    [Theory]
+    [InlineData(true, 0)]
+    [InlineData(false, 4)]
+    public void InterstitialShowsOnceEnoughRunsPassedElseTheCounterWaitsForAReadyAd(bool ready, int counter)
     {
+        if (!ready) NoAds();
         Saved = new GameData { gamesSinceAd = 3 };
         StartRun();
         Launch("meteor", 0, 4, 0, 0);
         host.Wait(1);
-        Assert.Contains("ad video", Output);
-        Assert.Equal(0, Saved.gamesSinceAd);
-    }
-
-    [Fact]
-    public void WithoutAReadyAdTheCounterIsKept()
-    {
-        typeof(MainMenuControler).GetField("isLaunched", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-        Saved = new GameData { gamesSinceAd = 3 };
-        StartRun();
-        Launch("meteor", 0, 4, 0, 0);
-        host.Wait(1);
-        Assert.DoesNotContain("ad video", Output);
-        Assert.Equal(4, Saved.gamesSinceAd);
+        Assert.Equal(ready, Output.Contains("ad video"));
+        Assert.Equal(counter, Saved.gamesSinceAd);
     }
 
     [Fact]

@@ -30,6 +30,14 @@ public abstract class Play : IDisposable
     /// </summary>
     protected Host host => started ??= new Host();
 
+    /// <summary>
+    /// A run in which the menu has already started once, so the ad service is never initialized.
+    /// </summary>
+    protected static void NoAds()
+    {
+        typeof(MainMenuControler).GetField("isLaunched", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+    }
+
     protected string Output => output.ToString();
 
     protected GameData Saved

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -133,7 +132,7 @@ public class SkinsTests : Play
     [Fact]
     public void AFailedAdGivesNothing()
     {
-        typeof(MainMenuControler).GetField("isLaunched", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+        NoAds();
         OpenSkins(Data(3, 0, new List<bool> { true }, new List<bool> { true }));
         host.Run("click Stardust");
         Assert.Equal("3", Get<Text>("Money").text);

@@ -32,11 +32,11 @@ public static class Scenes
 
     static Sprite Sprite(string name) => new Sprite { name = name };
 
-    static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, bool ui = false)
+    static GameObject Obj(string name, GameObject parent = null, float x = 0, bool ui = false)
     {
         var o = new GameObject(name, ui);
         o.transform.parent = parent?.transform;
-        o.transform.localPosition = new Vector3(x, y, 0);
+        o.transform.localPosition = new Vector3(x, 0, 0);
         return o;
     }
 

@@ -101,7 +101,7 @@ namespace UnityEngine
             deltaTime = dt * timeScale;
             timeSinceLevelLoad += deltaTime;
 
-            List<Component> live = Live<Component>().ToList();
+            List<Component> live = Live<Component>();
             foreach (MonoBehaviour b in live.OfType<MonoBehaviour>())
                 if (b.enabled && !b.started && Alive(b))
                 {
@@ -145,7 +145,7 @@ namespace UnityEngine
 
         bool Alive(Component c) => !c.gameObject.destroyed && c.gameObject.activeInHierarchy;
 
-        IEnumerable<T> Live<T>() => objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+        List<T> Live<T>() => objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         /// <summary>
         /// Runs a coroutine to its next yield and keeps it until what it waits for is over.
@@ -265,15 +265,13 @@ namespace UnityEngine
 
         /// <summary>
         /// An object stops getting messages at once and goes at the end of the frame, children too.
+        /// The game destroys only whole objects.
         /// </summary>
         public static void Destroy(Object obj)
         {
-            if (obj is Component c) c.gameObject.components.Remove(c);
-            else if (obj is GameObject o)
-            {
-                o.destroyed = true;
-                foreach (Transform child in o.transform.children) Destroy(child.gameObject);
-            }
+            var o = (GameObject)obj;
+            o.destroyed = true;
+            foreach (Transform child in o.transform.children) Destroy(child.gameObject);
         }
 
         public static void DontDestroyOnLoad(Object obj)

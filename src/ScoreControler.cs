@@ -40,7 +40,7 @@ public class ScoreControler : MonoBehaviour
 
     public void MoneyGained(int moneyAdded)
     {
-        SaveSystem.saveSystem.gameData.money += 5;
+        SaveSystem.saveSystem.gameData.money += moneyAdded;
 
         ui.AddMoney(moneyAdded, SaveSystem.saveSystem.gameData.money);
     }

@@ -86,8 +86,8 @@ public class GameTests : Play
         StartRun();
         GameObject star = Launch("star", 0, -4, 0, 0);
         Assert.DoesNotContain(star, host.engine.Objects);
-        Assert.Equal(5, SaveSystem.saveSystem.gameData.money);
-        Assert.Equal("5", Get<Text>("Money").text);
+        Assert.Equal(1, SaveSystem.saveSystem.gameData.money);
+        Assert.Equal("1", Get<Text>("Money").text);
         Assert.NotNull(host.Find("Explosion(Clone)"));
         Assert.Equal("0", Get<Text>("Score").text);
     }

@@ -132,7 +132,7 @@ public static class Scenes
         Add<CircleCollider2D>(earth).radius = 0.6f;
         Add<CircleCollider2D>(earth, "offset", new Vector2(0, 1));
         EarthControler earthControler = Add<EarthControler>(earth, "explosion", explosion, "scoreControler", score, "OnLose", new UnityEvent(), "OnStardustGain", new UnityEvent());
-        EarthMovementControler movement = Add<EarthMovementControler>(earth, "rotationSpeed", 60f, "scoreControler", score);
+        EarthMovementControler movement = Add<EarthMovementControler>(earth, "rotationSpeed", 1f, "scoreControler", score);
         Add<EarthVisual>(earth, "diploAnimator", Add<Animator>(earth), "minDiploDelay", 3f, "maxDiploDelay", 8f);
         Add<InGameSkinControler>(Obj("InGameSkinControler"), "meteorSkinList", meteorSkins, "earthSkinList", earthSkins, "earthRenderer", earthRenderer, "spawner", spawner);
 

@@ -28,9 +28,9 @@ public class EarthMovementControler : MonoBehaviour
         {
             scoreControler.ScreenTouched();
             Vector2 currentMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            // The angle in degrees swept about the world origin since the last frame, scaled into
-            // angular velocity.
-            GetComponent<Rigidbody2D>().angularVelocity = Vector2.SignedAngle(lastMousePos, currentMousePos) * rotationSpeed;
+            // The angle in degrees swept about the world origin since the last frame, divided by the
+            // frame's time and scaled into angular velocity.
+            GetComponent<Rigidbody2D>().angularVelocity = Vector2.SignedAngle(lastMousePos, currentMousePos) / Time.deltaTime * rotationSpeed;
             lastMousePos = currentMousePos;
         }
     }

@@ -78,7 +78,7 @@ public class SnapScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     private Image PlaceElement(float position, Sprite sprite)
     {
-        Image newElement = Instantiate(elementPrefab, content) as Image;
+        Image newElement = Instantiate(elementPrefab, content);
         newElement.sprite = sprite;
 
         newElement.rectTransform.anchoredPosition = Vector2.right * position;

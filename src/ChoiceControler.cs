@@ -51,13 +51,13 @@ public class ChoiceControler : MonoBehaviour
         // Skins added to a SkinList after a save was made get a locked entry. This keeps each
         // unlock list at least as long as its skin list, so a scroll index is always a valid index
         // into it.
-        int currentLockedMeteors = SaveSystem.saveSystem.gameData.unlockedMeteorSkins.Count;
-        if (currentLockedMeteors < meteorSkinList.skins.Count)
+        int savedSkinCount = SaveSystem.saveSystem.gameData.unlockedMeteorSkins.Count;
+        if (savedSkinCount < meteorSkinList.skins.Count)
             for (int i = SaveSystem.saveSystem.gameData.unlockedMeteorSkins.Count; i < meteorSkinList.skins.Count; i++)
                 SaveSystem.saveSystem.gameData.unlockedMeteorSkins.Add(false);
 
-        currentLockedMeteors = SaveSystem.saveSystem.gameData.unlockedEarthSkins.Count;
-        if (currentLockedMeteors < earthSkinList.skins.Count)
+        savedSkinCount = SaveSystem.saveSystem.gameData.unlockedEarthSkins.Count;
+        if (savedSkinCount < earthSkinList.skins.Count)
             for (int i = SaveSystem.saveSystem.gameData.unlockedEarthSkins.Count; i < earthSkinList.skins.Count; i++)
                 SaveSystem.saveSystem.gameData.unlockedEarthSkins.Add(false);
     }

@@ -105,9 +105,9 @@ public class SnapScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             float contentPosition = -content.anchoredPosition.x;
             // Velocity is proportional to the remaining offset, so the approach slows as it nears
             // the target; snapSpeed sets how fast.
-            float distance = (elementPositions[closestElementIndex] - contentPosition) * snapSpeed;
+            float snapVelocity = (elementPositions[closestElementIndex] - contentPosition) * snapSpeed;
 
-            scrollRect.velocity = -Vector2.right * distance;
+            scrollRect.velocity = -Vector2.right * snapVelocity;
         }
 
         for (int i = 0; i < content.childCount; i++)
